@@ -44,6 +44,7 @@ public class GameMenager : MonoBehaviour
         highScore.text = PlayerPrefs.GetInt(Const.HIGH_SCORE, 0).ToString();
         playHighScore.text = PlayerPrefs.GetInt(Const.HIGH_SCORE, 0).ToString();
 
+        AdvertisementManager.instance.ShowAfterTwoReloadGameInterstitial();
     }
 
     private void Update()

@@ -22,6 +22,9 @@ public class HomePage : MonoBehaviour
 
     public Button crossButton;
 
+    // Set once the home screen has been entered in this launch.
+    static bool entered;
+
     private void Start()
     {
         // Resets the speed-up left over from a finished run.
@@ -49,6 +52,12 @@ public class HomePage : MonoBehaviour
         else
         {
             musicBtn.GetComponent<Image>().sprite = btnMuscOff;
+        }
+
+        if (!entered)
+        {
+            entered = true;
+            AdvertisementManager.instance.ShowEntranceInterstitial();
         }
     }
 
