@@ -171,7 +171,9 @@ public static class Player
         clones.spawn = new[] { -2.2f, -1f, 1f, 2.2f }.Select((x, i) => Make("Spawn" + i, x, 6)).ToArray();
 
         // The zone below the bottom of the screen that removes what falls past the cars.
-        Make("Bottom", 0, -7).AddComponent<DestroyObject>().gameObject.AddComponent<BoxCollider2D>().size = new Vector2(10, 1);
+        var bottom = Make("Bottom", 0, -7);
+        bottom.AddComponent<DestroyObject>();
+        bottom.AddComponent<BoxCollider2D>().size = new Vector2(10, 1);
     }
 
     public static void Frames(int count)

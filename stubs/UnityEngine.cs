@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's object model and player loop (UnityEngine): a plain host that
 // lets the game's scripts run outside Unity. Only what the scripts call, and the few members the
-// host needs (Engine.Frame, Engine.scenes, Engine.Reset), are here.
+// host needs (Engine, AddComponent, GetComponents), are here.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -60,7 +60,7 @@ namespace UnityEngine
         internal static double now, realNow;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began }
 
     public enum KeyCode { Escape }
 

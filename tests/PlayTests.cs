@@ -27,6 +27,8 @@ public class PlayTests : GameTest
         Assert.True(X("car_1") > -2.2f);
         Run("wait 0.5");
         Assert.InRange(X("car_1"), -2.2f, -2.1f);
+        Run("tap 200", "wait 0.5");
+        Assert.InRange(X("car_1"), -1.1f, -1f);
     }
 
     [Fact]
@@ -38,13 +40,16 @@ public class PlayTests : GameTest
         GameObject[] Falling(string name) => Engine.Objects.Where(o => o.name == name + "(Clone)").ToArray();
         var cube = Falling("Cube").Single();
         var circle = Falling("Circle").Single();
-        Assert.True(cube.transform.position.x < 0 && circle.transform.position.x > 0);
+        for (int round = 0; round < 3; round++)
+        {
+            if (round > 0) Run("wait 0.5");
+            var cubeLeft = round % 2 == 0;
+            Assert.Equal(cubeLeft, Falling("Cube").Last().transform.position.x < 0);
+            Assert.Equal(cubeLeft, Falling("Circle").Last().transform.position.x > 0);
+        }
+        Assert.Equal(6 - 1f * 5, cube.transform.position.y, 3);
 
-        Run("wait 0.5");
-        Assert.True(Falling("Cube").Last().transform.position.x > 0 && Falling("Circle").Last().transform.position.x < 0);
-        Assert.Equal(6 - 0.5f * 5, cube.transform.position.y, 3);
-
-        Run("wait 2.5");
+        Run("wait 2");
         Assert.DoesNotContain(cube, Engine.Objects);
         Assert.DoesNotContain(circle, Engine.Objects);
     }
@@ -75,14 +80,16 @@ public class PlayTests : GameTest
         Launch();
         Run("click Play");
         Take();
-        Drop(true, 2.2f);
+        var cube = Drop(true, 2.2f);
         Run("wait 0.1");
         Assert.Equal("sound explosion\nvibrate\n", Take());
         Assert.Equal(0, Time.timeScale);
+        var frozenAt = cube.transform.position.y;
         Assert.False(Object("car_2").GetComponent<SpriteRenderer>().enabled);
         Assert.Equal(2.2f, Object("Explosion(Clone)").transform.position.x);
 
         Run("wait 0.8");
+        Assert.Equal(frozenAt, cube.transform.position.y);
         Assert.False(Object("GameOver").activeSelf);
         Run("wait 0.2");
         Assert.True(Object("GameOver").activeSelf);
