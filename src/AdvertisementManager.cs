@@ -1,4 +1,5 @@
 using GoogleMobileAds.Api;
+using Heyzap;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -325,10 +326,10 @@ public class AdvertisementManager : MonoBehaviour
 
     private void InitializeHeyzap()
     {
-        global::Heyzap.HeyzapAds.Start(heyzapPublisherID, global::Heyzap.HeyzapAds.FLAG_NO_OPTIONS);
+        HeyzapAds.Start(heyzapPublisherID, HeyzapAds.FLAG_NO_OPTIONS);
 
         // Only the "incentivized_result_complete" state grants the reward through Reward().
-        global::Heyzap.HZIncentivizedAd.AdDisplayListener rewardVideoListener = delegate (string adState, string adTag)
+        HZIncentivizedAd.AdDisplayListener rewardVideoListener = delegate (string adState, string adTag)
         {
             if (adState.Equals("incentivized_result_complete"))
             {
@@ -346,12 +347,12 @@ public class AdvertisementManager : MonoBehaviour
             }
         };
 
-        global::Heyzap.HZIncentivizedAd.SetDisplayListener(rewardVideoListener);
+        HZIncentivizedAd.SetDisplayListener(rewardVideoListener);
         // Fetched after the listener is set, so a rewarded video can be available when requested.
-        global::Heyzap.HZIncentivizedAd.Fetch();
+        HZIncentivizedAd.Fetch();
 
 
-        global::Heyzap.HZInterstitialAd.AdDisplayListener listener = delegate (string adState, string adTag)
+        HZInterstitialAd.AdDisplayListener listener = delegate (string adState, string adTag)
         {
             // "hide" arrives when the interstitial closes. It lowers the overlay raised by
             // ShowHeyzapInterstitial.
@@ -361,15 +362,15 @@ public class AdvertisementManager : MonoBehaviour
             }
         };
 
-        global::Heyzap.HZInterstitialAd.SetDisplayListener(listener);
+        HZInterstitialAd.SetDisplayListener(listener);
     }
 
     private bool ShowHeyzapInterstitial()
     {
-        if (global::Heyzap.HZInterstitialAd.IsAvailable())
+        if (HZInterstitialAd.IsAvailable())
         {
             FadeIn();
-            global::Heyzap.HZInterstitialAd.Show();
+            HZInterstitialAd.Show();
 
             return true;
         }
@@ -379,9 +380,9 @@ public class AdvertisementManager : MonoBehaviour
 
     private bool ShowHeyzapRewardedVideo()
     {
-        if (global::Heyzap.HZIncentivizedAd.IsAvailable())
+        if (HZIncentivizedAd.IsAvailable())
         {
-            global::Heyzap.HZIncentivizedAd.Show();
+            HZIncentivizedAd.Show();
             return true;
         }
 
